@@ -8,12 +8,12 @@ using Xunit;
 // the engine's state is shared: one test at a time
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public static class game {
+public static class testGame {
 	// a new start of the program, through the splash to the Menu standing for a second
 	public static void start (bool emptyStore = true) {
 		reset(emptyStore);
-		program.start();
-		program.run(2);
+		gameHost.start();
+		gameHost.run(2);
 	}
 
 	// what a new process would not have: the store (unless kept), the objects kept across scenes, the statics
@@ -26,7 +26,7 @@ public static class game {
 		marketController.selectedColorName = null;
 		marketController.selectedTextureName = null;
 		Advertisement.noAdToBeHad = false;
-		program.pace = 0;
+		gameHost.pace = 0;
 	}
 
 	// what the program writes while the action runs

@@ -12,7 +12,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
-public static class scenes {
+public static class gameScenes {
 	public static string current;
 	public static GameObject logo;
 	public static menuController menu;
@@ -163,7 +163,7 @@ public static class scenes {
 	}
 }
 
-public static class program {
+public static class gameHost {
 	// milliseconds slept after each frame, for about 60 frames a second
 	public static int pace = 1000 / 60;
 
@@ -182,7 +182,7 @@ public static class program {
 	}
 
 	public static void start () {
-		scenes.register();
+		gameScenes.register();
 		SceneManager.LoadScene("Logo");
 	}
 
@@ -198,15 +198,15 @@ public static class program {
 			Host.PressKey(KeyCode.Escape);
 			return;
 		}
-		if (scenes.swatches.TryGetValue(name, out GameObject swatch)) {
+		if (gameScenes.swatches.TryGetValue(name, out GameObject swatch)) {
 			swatch.GetComponent<selectColorController>()?.setSelectedColor();
 			swatch.GetComponent<selectTextureController>()?.setSelectedTexture();
 			return;
 		}
 		if (name == "onMusicChange")
-			scenes.menu.musicToggleObj.isOn = !scenes.menu.musicToggleObj.isOn;
+			gameScenes.menu.musicToggleObj.isOn = !gameScenes.menu.musicToggleObj.isOn;
 		if (name == "onSoundChange")
-			scenes.menu.soundToggleObj.isOn = !scenes.menu.soundToggleObj.isOn;
+			gameScenes.menu.soundToggleObj.isOn = !gameScenes.menu.soundToggleObj.isOn;
 		string[] words = name.Split(':');
 		object[] arguments = words.Skip(1).Select(w => (object)(ObscuredInt)int.Parse(w)).ToArray();
 		foreach (MonoBehaviour script in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>()) {
@@ -217,10 +217,10 @@ public static class program {
 	}
 
 	public static string screen () {
-		if (scenes.current == "Logo")
-			return string.Format("Logo: the company logo at scale {0:0.00}, alpha {1:0.00}", scenes.logo.transform.localScale.x, scenes.logo.GetComponent<CanvasGroup>().alpha);
-		marketController market = scenes.market;
-		GameObject[] panels = { scenes.optionsPanel, scenes.marketPanel, market.abilities, market.cubicColors, scenes.checkInetPanel, scenes.cheaterPanel, scenes.newPlayerRewardPanel };
+		if (gameScenes.current == "Logo")
+			return string.Format("Logo: the company logo at scale {0:0.00}, alpha {1:0.00}", gameScenes.logo.transform.localScale.x, gameScenes.logo.GetComponent<CanvasGroup>().alpha);
+		marketController market = gameScenes.market;
+		GameObject[] panels = { gameScenes.optionsPanel, gameScenes.marketPanel, market.abilities, market.cubicColors, gameScenes.checkInetPanel, gameScenes.cheaterPanel, gameScenes.newPlayerRewardPanel };
 		string open = string.Join(" ", panels.Where(p => p.activeInHierarchy).Select(p => p.name));
 		AudioSource music = GameObject.FindWithTag("Music").GetComponent<AudioSource>();
 		floorController[] floors = UnityEngine.Object.FindObjectsOfType<floorController>();
@@ -228,6 +228,6 @@ public static class program {
 		return string.Format("Menu: gold {0} | extra lives {1}, x2 score {2}, slow-mo {3} | open: {4} | music {5} at {6:0.00} | {7} floors, {8} pickups | player colour {9}, texture {10}",
 			market.goldText.text, market.extralifeText.text, market.x2scoreText.text, market.slowmoText.text, open == "" ? "nothing" : open,
 			music.isPlaying ? "playing" : "paused", music.volume, floors.Length, floors.Sum(f => f.transform.childCount),
-			scenes.player.GetComponent<MeshRenderer>().material.color, texture == null ? "none" : texture.name);
+			gameScenes.player.GetComponent<MeshRenderer>().material.color, texture == null ? "none" : texture.name);
 	}
 }
