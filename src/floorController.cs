@@ -281,7 +281,8 @@ public class floorController : MonoBehaviour
                                     floor = Instantiate(floorPrefab, new Vector3(this.transform.position.x + this.transform.localScale.x / 2 - 0.5f, -30, this.transform.position.z + 1 + i), Quaternion.identity);
                                     floor.transform.localScale = new Vector3(1, 0.5f, 1);
                                 }
-                                playerController.dir = 0;
+                                if (i >= scale - 1)
+                                    playerController.dir = 0;
                                 break;
                             case 1:
                                 floor = Instantiate(floorPrefab, new Vector3(this.transform.position.x - i, -30, this.transform.position.z + (this.transform.localScale.z / 2 + 0.5f)), Quaternion.identity);
