@@ -76,7 +76,7 @@ public class floorTests {
 
 	[Fact]
 	public void theFloorLevelRisesBy02AtLeastThreeFloorsApart () {
-		float[] heights = grow(0, 20).Skip(1).Select(f => f.floorHeightCurrent).ToArray();
+		float[] heights = grow(0, 30).Skip(1).Select(f => f.floorHeightCurrent).ToArray();
 		int last = -3;
 		for (int i = 1; i < heights.Length; i++) {
 			if (heights[i] == heights[i - 1])
