@@ -13,13 +13,14 @@ public class selectColorController : MonoBehaviour {
 		checkLock();
 	}
 
-	bool isPurchased () {
+	// whether the Purchased flag at number is set: colours 0-7, textures 8-15
+	public static bool isPurchased (int number) {
 		string purchased = ObscuredPrefs.GetString("Purchased");
 		return number < purchased.Length && purchased[number] == '1';
 	}
 
 	public void checkLock () {
-		lockObject.SetActive(!isPurchased());
+		lockObject.SetActive(!isPurchased(number));
 	}
 
 	// the swatch's tap: the buy button buys it, OK applies it once it is unlocked
@@ -27,7 +28,7 @@ public class selectColorController : MonoBehaviour {
 		marketController.selectedColorObject = gameObject;
 		marketController.selectedColorPrice = price;
 		marketController.selectedColorNumber = number;
-		if (isPurchased()) {
+		if (isPurchased(number)) {
 			marketController.selectedColor = color;
 			marketController.selectedColorName = colorName;
 		}

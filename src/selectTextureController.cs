@@ -1,5 +1,4 @@
 using UnityEngine;
-using CodeStage.AntiCheat.ObscuredTypes;
 
 public class selectTextureController : MonoBehaviour {
 
@@ -13,13 +12,8 @@ public class selectTextureController : MonoBehaviour {
 		checkLock();
 	}
 
-	bool isPurchased () {
-		string purchased = ObscuredPrefs.GetString("Purchased");
-		return number < purchased.Length && purchased[number] == '1';
-	}
-
 	public void checkLock () {
-		lockObject.SetActive(!isPurchased());
+		lockObject.SetActive(!selectColorController.isPurchased(number));
 	}
 
 	// the swatch's tap: the buy button buys it, OK applies it once it is unlocked
@@ -27,7 +21,7 @@ public class selectTextureController : MonoBehaviour {
 		marketController.selectedTextureObject = gameObject;
 		marketController.selectedTexturePrice = price;
 		marketController.selectedTextureNumber = number;
-		if (isPurchased()) {
+		if (selectColorController.isPurchased(number)) {
 			marketController.selectedTexture = texture;
 			marketController.selectedTextureName = textureName;
 		}
