@@ -75,6 +75,7 @@ public static class gameScenes {
 		GameObject floorPrefab = Host.Prefab("floor");
 		firstFloor = make("firstFloor", tag: "noPickup");
 		firstFloor.transform.position = new Vector3(0, 1, 0);
+		Material floorAlpha = new Material { name = "floorAlpha", color = new Color(1, 1, 1, 0.4f) };
 		foreach (GameObject floor in new[] { floorPrefab, firstFloor }) {
 			floor.transform.localScale = new Vector3(1, 0.5f, 1);
 			floor.AddComponent<MeshRenderer>();
@@ -82,7 +83,7 @@ public static class gameScenes {
 			controller.floorPrefab = floorPrefab;
 			controller.pickupPrefab = pickup;
 			controller.bluePickupPrefab = bluePickup;
-			controller.floorAlpha = new Material { name = "floorAlpha", color = new Color(1, 1, 1, 0.4f) };
+			controller.floorAlpha = floorAlpha;
 		}
 
 		GameObject clickSound = make("clickSound");

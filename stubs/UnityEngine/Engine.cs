@@ -241,7 +241,7 @@ namespace UnityEngine {
 				if (!c.owner.destroyed)
 					resume(c);
 			}
-			foreach (GameObject gameObject in doomed.ToArray())
+			foreach (GameObject gameObject in doomed)
 				destroy(gameObject);
 			doomed.Clear();
 			keys.Clear();
