@@ -133,7 +133,7 @@ public class floorController : MonoBehaviour
 
     public void rebootDestroyFloor()
     {
-        StopCoroutine(timerDestroyFloor());
+        StopAllCoroutines();
         destroyFloorTimer = 0;
         destroyFloorAgree = false;
         floorLoseY = false;

@@ -38,7 +38,9 @@ public class loadMenu : MonoBehaviour {
         if (cheaterSended == false)
         {
             cheaterDetected = true;
-            GameObject.FindWithTag("cheaterPanel").SetActive(true);
+            foreach (GameObject panel in Resources.FindObjectsOfTypeAll<GameObject>())
+                if (panel.tag == "cheaterPanel")
+                    panel.SetActive(true);
             GameAnalytics.NewDesignEvent("cheater", 1);
             cheaterSended = true;
         }

@@ -74,7 +74,7 @@ public class menuController : MonoBehaviour {
 	void onCheaterDetection() {
 		if(!cheaterSended) {
 			cheaterDetected = true;
-			GameObject.FindWithTag("cheaterPanel").SetActive(true);
+			cheaterPanel.SetActive(true);
 			GameAnalytics.NewDesignEvent("cheater", 1);
 			cheaterSended = true;
 		}

@@ -110,6 +110,10 @@ public class floorTests {
 			floor.rebootDestroyFloor();
 			gameHost.run(0.05f);
 			Assert.Equal(height, floor.transform.position.y);
+			// a reboot while the timer runs leaves one timer running
+			floor.rebootDestroyFloor();
+			gameHost.run(0.1f);
+			Assert.Equal(0.1f, floor.destroyFloorTimer, 0.001f);
 			gameHost.run(8);
 			Assert.True(floor == null);
 			Assert.True(pickup == null);

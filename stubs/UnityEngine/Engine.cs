@@ -96,8 +96,9 @@ namespace UnityEngine {
 			return FindGameObjectsWithTag(tag).FirstOrDefault();
 		}
 
+		// as in Unity, only active objects are found
 		public static GameObject[] FindGameObjectsWithTag(string tag) {
-			return Host.objects.Where(o => o.tag == tag).ToArray();
+			return Host.objects.Where(o => o.activeInHierarchy && o.tag == tag).ToArray();
 		}
 	}
 
@@ -176,6 +177,10 @@ namespace UnityEngine {
 
 		public void StopCoroutine(IEnumerator routine) {
 			Host.coroutines.RemoveAll(c => c.routine == routine);
+		}
+
+		public void StopAllCoroutines() {
+			Host.coroutines.RemoveAll(c => c.owner == this);
 		}
 
 		// Awake, Start and Update are found by name, as Unity does

@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 
 namespace UnityEngine {
 	public static class Time {
@@ -33,6 +34,11 @@ namespace UnityEngine {
 			if (!loaded.ContainsKey(path) && File.Exists(Path.Combine(AppContext.BaseDirectory, "Resources", path + ".mat")))
 				loaded[path] = new Material { name = Path.GetFileName(path) };
 			return loaded.GetValueOrDefault(path);
+		}
+
+		// the objects of the scene, inactive ones too
+		public static T[] FindObjectsOfTypeAll<T>() where T : Object {
+			return Host.objects.Cast<Object>().Concat(Host.objects.SelectMany(o => o.components)).OfType<T>().ToArray();
 		}
 	}
 
