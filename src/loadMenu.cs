@@ -16,7 +16,7 @@ public class loadMenu : MonoBehaviour {
     public static bool cheaterDetected;
     bool cheaterSended;
 
-    float ls = 0.5f;
+    float logoScale = 0.5f;
     private void Start()
     {
         canvasAlpha = LogoCompany.GetComponent<CanvasGroup>();
@@ -48,13 +48,13 @@ public class loadMenu : MonoBehaviour {
 
     void Update()
     {
-        if (ls < 1.4f)
-            ls += 0.001f;
-        if (ls < 1.3f && alpha < 1)
+        if (logoScale < 1.4f)
+            logoScale += 0.001f;
+        if (logoScale < 1.3f && alpha < 1)
             alpha += 0.02f;
 
 
-        LogoCompany.transform.localScale = new Vector3(ls, ls, ls);
+        LogoCompany.transform.localScale = new Vector3(logoScale, logoScale, logoScale);
         canvasAlpha.alpha = alpha;
     }
 
