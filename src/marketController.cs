@@ -83,7 +83,7 @@ public class marketController : MonoBehaviour {
 			player = GameObject.FindWithTag("Player");
 		
 		if (ObscuredPrefs.HasKey ("playerColor")) {		
-			player.GetComponent<MeshRenderer>().material.color = (Color)ObscuredPrefs.GetColor("playerColor");
+			player.GetComponent<MeshRenderer>().material.color = ObscuredPrefs.GetColor("playerColor");
 		}
 		
 		if (ObscuredPrefs.HasKey ("playerTexture")) {		
@@ -187,18 +187,18 @@ public class marketController : MonoBehaviour {
 		}
 	}
 	
-	private IEnumerator smoothGold (int igold, int x, float scale, float dt) {
-		float curGold = Mathf.Lerp(igold, igold + x, dt);
+	private IEnumerator smoothGold (int startGold, int amount, float scale, float progress) {
+		float curGold = Mathf.Lerp(startGold, startGold + amount, progress);
 		goldText.text = ""+Mathf.Floor(curGold);
 		//smooth mini scale
-			if(x < 0){
-				goldText.GetComponent<Transform>().localScale = new Vector3(Mathf.Lerp(scale * 1.1f, scale, dt), Mathf.Lerp(scale * 1.1f, scale, dt));
+			if(amount < 0){
+				goldText.GetComponent<Transform>().localScale = new Vector3(Mathf.Lerp(scale * 1.1f, scale, progress), Mathf.Lerp(scale * 1.1f, scale, progress));
 			} else {
-				goldText.GetComponent<Transform>().localScale = new Vector3(Mathf.Lerp(scale * 0.9f, scale, dt), Mathf.Lerp(scale * 0.9f, scale, dt));
+				goldText.GetComponent<Transform>().localScale = new Vector3(Mathf.Lerp(scale * 0.9f, scale, progress), Mathf.Lerp(scale * 0.9f, scale, progress));
 			}
 		yield return null;
-		if(dt < (1)){
-			StartCoroutine(smoothGold(igold, x, scale, dt+(Time.deltaTime/(Mathf.Abs(x))*20)));
+		if(progress < 1){
+			StartCoroutine(smoothGold(startGold, amount, scale, progress+(Time.deltaTime/(Mathf.Abs(amount))*20)));
 		} else {
 			getGold();
 			goldText.GetComponent<Transform>().localScale = new Vector3(scale, scale);
@@ -335,7 +335,7 @@ public class marketController : MonoBehaviour {
 		case ShowResult.Finished:
 				ObscuredPrefs.SetInt("adsViewed", ObscuredPrefs.GetInt("adsViewed") + 1);
 				disableAdButton();
-				StartCoroutine (smoothGold (ObscuredPrefs.GetInt("gold"), (7), goldText.GetComponent<Transform>().localScale.x, 0));
+				StartCoroutine (smoothGold (ObscuredPrefs.GetInt("gold"), 7, goldText.GetComponent<Transform>().localScale.x, 0));
 				ObscuredPrefs.SetInt("gold", ObscuredPrefs.GetInt("gold") + 7);
 				
 				GameAnalytics.NewDesignEvent("AdWatched", 1);
