@@ -106,33 +106,33 @@ public class newPlayerController : MonoBehaviour {
 
                         if (cameraController.gameStyle == 0)
                         {
-                            Social.ReportScore((int)steps + (int)pickups, "CgkIrtWPh9kVEAIQAQ", (bool successo) =>
+                            Social.ReportScore(steps + pickups, "CgkIrtWPh9kVEAIQAQ", (bool success) =>
                             {
                             });
                         }
                         else
                         {
-                            Social.ReportScore((int)steps + (int)pickups, "CgkIrtWPh9kVEAIQAw", (bool successo) =>
+                            Social.ReportScore(steps + pickups, "CgkIrtWPh9kVEAIQAw", (bool success) =>
                             {
                             });
                         }
 
 
 
-                        if ((int)steps >= 100 && previousCompleted["CgkIrtWPh9kVEAIQBA"] == false)
+                        if (steps >= 100 && previousCompleted["CgkIrtWPh9kVEAIQBA"] == false)
                         {
                             Social.ReportProgress("CgkIrtWPh9kVEAIQBA", 100.0, (bool success) =>
                             {
                             });
                         }
-                        if ((int)steps >= 1000 && previousCompleted["CgkIrtWPh9kVEAIQBQ"] == false)
+                        if (steps >= 1000 && previousCompleted["CgkIrtWPh9kVEAIQBQ"] == false)
                         {
 
                             Social.ReportProgress("CgkIrtWPh9kVEAIQBQ", 100.0, (bool success) =>
                             {
                             });
                         }
-                        if ((int)steps >= 10000 && previousCompleted["CgkIrtWPh9kVEAIQAg"] == false)
+                        if (steps >= 10000 && previousCompleted["CgkIrtWPh9kVEAIQAg"] == false)
                         {
 
                             Social.ReportProgress("CgkIrtWPh9kVEAIQAg", 100.0, (bool success) =>
@@ -143,7 +143,7 @@ public class newPlayerController : MonoBehaviour {
                         if (previousCompleted["CgkIrtWPh9kVEAIQBg"] == false)
                         {
 
-                            ((PlayGamesPlatform)Social.Active).IncrementAchievement("CgkIrtWPh9kVEAIQBg", (int)steps, (bool success) =>
+                            ((PlayGamesPlatform)Social.Active).IncrementAchievement("CgkIrtWPh9kVEAIQBg", steps, (bool success) =>
                             {
                             });
 
@@ -152,7 +152,7 @@ public class newPlayerController : MonoBehaviour {
                         if (previousCompleted["CgkIrtWPh9kVEAIQBw"] == false)
                         {
 
-                            ((PlayGamesPlatform)Social.Active).IncrementAchievement("CgkIrtWPh9kVEAIQBw", (int)steps, (bool success) =>
+                            ((PlayGamesPlatform)Social.Active).IncrementAchievement("CgkIrtWPh9kVEAIQBw", steps, (bool success) =>
                             {
                             });
 
@@ -161,7 +161,7 @@ public class newPlayerController : MonoBehaviour {
                         if (previousCompleted["CgkIrtWPh9kVEAIQEA"] == false)
                         {
 
-                            ((PlayGamesPlatform)Social.Active).IncrementAchievement("CgkIrtWPh9kVEAIQEA", (int)Mathf.Floor((float)(((int)steps / 10))), (bool success) =>
+                            ((PlayGamesPlatform)Social.Active).IncrementAchievement("CgkIrtWPh9kVEAIQEA", (int)Mathf.Floor(steps / 10), (bool success) =>
                             {
                             });
 
@@ -170,26 +170,26 @@ public class newPlayerController : MonoBehaviour {
                         if (previousCompleted["CgkIrtWPh9kVEAIQEQ"] == false)
                         {
 
-                            ((PlayGamesPlatform)Social.Active).IncrementAchievement("CgkIrtWPh9kVEAIQEQ", (int)Mathf.Floor((float)((int)steps / 100)), (bool success) =>
+                            ((PlayGamesPlatform)Social.Active).IncrementAchievement("CgkIrtWPh9kVEAIQEQ", (int)Mathf.Floor(steps / 100), (bool success) =>
                             {
                             });
 
                         }
 
-                        if ((int)pickups >= 100 && previousCompleted["CgkIrtWPh9kVEAIQCQ"] == false)
+                        if (pickups >= 100 && previousCompleted["CgkIrtWPh9kVEAIQCQ"] == false)
                         {
                             // Achievement unlocked
                             Social.ReportProgress("CgkIrtWPh9kVEAIQCQ", 100.0, (bool success) =>
                             {
                             });
                         }
-                        if ((int)pickups >= 1000 && previousCompleted["CgkIrtWPh9kVEAIQCg"] == false)
+                        if (pickups >= 1000 && previousCompleted["CgkIrtWPh9kVEAIQCg"] == false)
                         {
                             Social.ReportProgress("CgkIrtWPh9kVEAIQCg", 100.0, (bool success) =>
                             {
                             });
                         }
-                        if ((int)pickups >= 10000 && previousCompleted["CgkIrtWPh9kVEAIQCw"] == false)
+                        if (pickups >= 10000 && previousCompleted["CgkIrtWPh9kVEAIQCw"] == false)
                         {
                             Social.ReportProgress("CgkIrtWPh9kVEAIQCw", 100.0, (bool success) =>
                             {
@@ -198,7 +198,7 @@ public class newPlayerController : MonoBehaviour {
 
                         if (previousCompleted["CgkIrtWPh9kVEAIQDA"] == false)
                         {
-                            ((PlayGamesPlatform)Social.Active).IncrementAchievement("CgkIrtWPh9kVEAIQDA", (int)pickups, (bool success) =>
+                            ((PlayGamesPlatform)Social.Active).IncrementAchievement("CgkIrtWPh9kVEAIQDA", pickups, (bool success) =>
                             {
                             });
 
@@ -206,7 +206,7 @@ public class newPlayerController : MonoBehaviour {
 
                         if (previousCompleted["CgkIrtWPh9kVEAIQDQ"] == false)
                         {
-                            ((PlayGamesPlatform)Social.Active).IncrementAchievement("CgkIrtWPh9kVEAIQDQ", (int)pickups, (bool success) =>
+                            ((PlayGamesPlatform)Social.Active).IncrementAchievement("CgkIrtWPh9kVEAIQDQ", pickups, (bool success) =>
                             {
                             });
 
@@ -215,7 +215,7 @@ public class newPlayerController : MonoBehaviour {
                         if (previousCompleted["CgkIrtWPh9kVEAIQEg"] == false)
                         {
 
-                            ((PlayGamesPlatform)Social.Active).IncrementAchievement("CgkIrtWPh9kVEAIQEg", (int)Mathf.Floor((float)((int)pickups / 10)), (bool success) =>
+                            ((PlayGamesPlatform)Social.Active).IncrementAchievement("CgkIrtWPh9kVEAIQEg", (int)Mathf.Floor(pickups / 10), (bool success) =>
                             {
                             });
 
@@ -224,7 +224,7 @@ public class newPlayerController : MonoBehaviour {
                         if (previousCompleted["CgkIrtWPh9kVEAIQEw"] == false)
                         {
 
-                            ((PlayGamesPlatform)Social.Active).IncrementAchievement("CgkIrtWPh9kVEAIQEw", (int)Mathf.Floor((float)((int)pickups / 100)), (bool success) =>
+                            ((PlayGamesPlatform)Social.Active).IncrementAchievement("CgkIrtWPh9kVEAIQEw", (int)Mathf.Floor(pickups / 100), (bool success) =>
                             {
                             });
 
